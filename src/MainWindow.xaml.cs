@@ -276,8 +276,6 @@ namespace WpfApp1
                                             {
                                                 // Tart is 1 only when Brkd_Tipi equals that exact
                                                 // text. NULL, other casing or padding gives 0.
-                                                // Unlike the other branch, OzAdi is cast directly,
-                                                // so a NULL StkAdiEki throws.
                                                 urun.Birimler.Add(new Urun_Birim
                                                 {
                                                     Barkod = (string)birimrow["Barkod"],
@@ -286,7 +284,7 @@ namespace WpfApp1
                                                     Carpan = (decimal)birimrow["BirimCarpan"],
                                                     DovizId = 1,
                                                     Etiket = 0,
-                                                    OzAdi = (string)birimrow["StkAdiEki"],
+                                                    OzAdi = birimrow["StkAdiEki"].ToString(),
                                                     PaketFiyat = (decimal)birimrow["SatisFiyati1"],
                                                     Tart = birimrow["Brkd_Tipi"].Equals("Tartılı Ürün") ? (short)1 : (short)0,
                                                 });
