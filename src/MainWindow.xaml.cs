@@ -31,7 +31,7 @@ namespace WpfApp1
                 UserID = "sa",
                 Password = pass,
                 Encrypt = true,
-                TrustServerCertificate = true
+                TrustServerCertificate = false
             };
             string connectionString = builder.ConnectionString;
             List<Urunler> urunler = new List<Urunler>();
