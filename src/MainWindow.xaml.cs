@@ -130,13 +130,13 @@ namespace WpfApp1
                                                 {
                                                     DataTable table2 = new DataTable();
                                                     table2.Load(ozelread);
-                                                    foreach (DataRow birimrow in table2.Rows)
+                                                    foreach (DataRow ozelrow in table2.Rows)
                                                     {
                                                         urun.Ozellik.Add(new Urun_Ozellik
                                                         {
-                                                            Adi = (string)birimrow["Adi"],
+                                                            Adi = (string)ozelrow["Adi"],
                                                             DovizId = 1,
-                                                            EkFiyat = (decimal)birimrow["EkFiyat"],
+                                                            EkFiyat = (decimal)ozelrow["EkFiyat"],
                                                         });
                                                     }
                                                 }
