@@ -66,11 +66,11 @@ namespace WpfApp1
                                     birimcomm.Parameters.AddWithValue("@UrunId", row["Id"]);
                                     using (SqlDataReader birimread = await birimcomm.ExecuteReaderAsync())
                                     {
-                                        DataTable table1 = new DataTable();
-                                        table1.Load(birimread);
+                                        DataTable birimtable = new DataTable();
+                                        birimtable.Load(birimread);
                                         // Products with no unit row are skipped. This keeps the
                                         // "at least one unit" rule stated on Urunler.Birimler.
-                                        if (table1.Rows.Count > 0)
+                                        if (birimtable.Rows.Count > 0)
                                         {
                                             byte[]? resimData = null;
                                             // A NULL image arrives as DBNull, which is not byte[],
@@ -101,7 +101,7 @@ namespace WpfApp1
                                             };
 
 
-                                            foreach (DataRow birimrow in table1.Rows)
+                                            foreach (DataRow birimrow in birimtable.Rows)
                                             {
 
                                                 // OzAdi goes through ToString, so a NULL becomes an
@@ -128,9 +128,9 @@ namespace WpfApp1
                                                 ozelcomm.Parameters.AddWithValue("@UrunId", row["Id"]);
                                                 using (SqlDataReader ozelread = await ozelcomm.ExecuteReaderAsync())
                                                 {
-                                                    DataTable table2 = new DataTable();
-                                                    table2.Load(ozelread);
-                                                    foreach (DataRow ozelrow in table2.Rows)
+                                                    DataTable ozeltable = new DataTable();
+                                                    ozeltable.Load(ozelread);
+                                                    foreach (DataRow ozelrow in ozeltable.Rows)
                                                     {
                                                         urun.Ozellik.Add(new Urun_Ozellik
                                                         {
@@ -247,9 +247,9 @@ namespace WpfApp1
                                     birimcomm.Parameters.AddWithValue("@StkId", row["Id"]);
                                     using (SqlDataReader birimread = await birimcomm.ExecuteReaderAsync())
                                     {
-                                        DataTable table1 = new DataTable();
-                                        table1.Load(birimread);
-                                        if (table1.Rows.Count > 0)
+                                        DataTable birimtable = new DataTable();
+                                        birimtable.Load(birimread);
+                                        if (birimtable.Rows.Count > 0)
                                         {
                                             byte[]? resimData = null;
                                             if (row["Stk_Resim"] is byte[] dizi)
@@ -272,7 +272,7 @@ namespace WpfApp1
                                                 UrunTuru = 1,
                                                 Ozellik = new List<Urun_Ozellik>()
                                             };
-                                            foreach (DataRow birimrow in table1.Rows)
+                                            foreach (DataRow birimrow in birimtable.Rows)
                                             {
                                                 // Tart is 1 only when Brkd_Tipi equals that exact
                                                 // text. NULL, other casing or padding gives 0.
