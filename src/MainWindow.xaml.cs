@@ -199,7 +199,7 @@ namespace WpfApp1
                                 {
                                     // Adres always holds exactly one entry, empty when the column
                                     // is NULL. A NULL in Musteri throws on the cast.
-                                    Musteri row1 = new Musteri
+                                    Musteri yeniMusteri = new Musteri
                                     {
                                         Adi = (string)row["Musteri"],
                                         Adres = new System.Collections.ObjectModel.ObservableCollection<Musteri_Adres>
@@ -214,11 +214,11 @@ namespace WpfApp1
 
                                     foreach (string tel in yeniTelefonlar)
                                     {
-                                        row1.Telefons.Add(new Musteri_Telefon { Telefon = tel });
+                                        yeniMusteri.Telefons.Add(new Musteri_Telefon { Telefon = tel });
                                         eklenenTelefonlar.Add(tel); // Şimdiden eklenenlere dahil et
                                     }
 
-                                    musteri.Add(row1);
+                                    musteri.Add(yeniMusteri);
                                 }
                             }
 
